@@ -41,5 +41,37 @@ check "a signed-out visitor is sent to sign in" "$site/Account/Login?ReturnUrl"
 go student /Admin/Marks
 check "a student is kept out of Admin pages" "$site/Account/Login?ReturnUrl"
 
+# Teacher: works and tasks
+go admin /Admin/Jobs/AddJob -d Title=Intro -d Sort=1
+check "a new work is listed with the message" "Вы добавили новую работу"
+check "the list shows the new work" "1. Intro"
+job=$(grep -o 'EditJob/[0-9]*' <<< "$page" | head -1); job=${job#EditJob/}
+go admin /Admin/Jobs/AddJob -d Title=" " -d Sort=2
+check "a work with an empty title is refused" "Название пустое"
+go admin /Admin/Jobs/AddJob -d Title=Other -d Sort=1
+check "a work with a taken number is refused" "Порядковый номер занят"
+go admin /Admin/Jobs/EditJob/$job -d Title=Basics -d Sort=1
+check "editing a work lands back on its page" "$site/Admin/Jobs/EditJob/$job"
+check "editing a work shows the message" "Успешно!"
+check "editing a work saves the title" 'value="Basics"'
+go admin /Admin/Jobs/AddJob -d Title=Spare -d Sort=9
+spare=$(grep -o 'EditJob/[0-9]*' <<< "$page" | tail -1)
+go admin /Admin/Jobs/DeleteJob/${spare#EditJob/}
+refuse "a deleted work leaves the list" "Spare"
+go admin /Admin/Task/AddTask -d JobId=$job -d Title=Setup -d Body=Install-the-tools -d File=setup.pdf
+check "a new task is listed with the message" "Задание добавлено!"
+task=$(grep -o 'EditTask/[0-9]*' <<< "$page" | head -1); task=${task#EditTask/}
+go admin /Admin/Task/AddTask -d JobId=99999 -d Title=Lost
+check "a task of an unknown work is refused" "Такого JobId не существует"
+go admin /Admin/Task/AddTask -d JobId=$job -d Title=
+check "a task with an empty title is refused" "Название пустое"
+go admin /Admin/Task/EditTask/$task -d JobId=$job -d Title=First -d Body=Install-the-tools -d File=setup.pdf
+check "editing a task lands back on its page" "$site/Admin/Task/EditTask/$task"
+check "editing a task saves the title" 'value="First"'
+go admin /Admin/Task/AddTask -d JobId=$job -d Title=Spare
+spare=$(grep -o 'EditTask/[0-9]*' <<< "$page" | tail -1)
+go admin /Admin/Task/DeleteTask/${spare#EditTask/}
+refuse "a deleted task leaves the list" "Spare"
+
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]
