@@ -1,15 +1,10 @@
 #!/usr/bin/env bash
 # End-to-end tests: starts the site on a fresh database (start.sh), drives it over HTTP with curl,
-# one cookie jar per user, and stops all that it started.
+# one cookie jar per user, and stops all that it started (stop.sh).
 cd "$(dirname "$0")/.."
-export RUN=/tmp/praktikum-test PATH=/usr/lib/postgresql/15/bin:$PATH
+export RUN=/tmp/praktikum-test
 rm -rf "$RUN"
-stop() {
-    kill "$(cat "$RUN/mono.pid")"
-    nginx -c "$RUN/nginx.conf" -s stop 2> /dev/null
-    runuser -u postgres -- pg_ctl -D "$RUN/pg" stop > /dev/null
-}
-trap stop EXIT
+trap ./stop.sh EXIT
 ./start.sh > /dev/null || exit 1
 site=http://127.0.0.1:8080
 passed=0 failed=0
@@ -72,6 +67,30 @@ go admin /Admin/Task/AddTask -d JobId=$job -d Title=Spare
 spare=$(grep -o 'EditTask/[0-9]*' <<< "$page" | tail -1)
 go admin /Admin/Task/DeleteTask/${spare#EditTask/}
 refuse "a deleted task leaves the list" "Spare"
+
+# Student: works, tasks, report and marks
+go student /
+check "the student's list shows the work" "OpenJob/$job\">Basics"
+go student /lerning/OpenJob/$job
+check "a work shows its task" "OpenTask/$task\">First"
+check "a work shows the upload form" 'enctype="multipart/form-data"'
+user=$(grep -o 'name="userId" value="[0-9]*' <<< "$page"); user=${user##*\"}
+go student /lerning/OpenTask/$task
+check "a task shows its body" "Install-the-tools"
+go student /lerning/OpenJob/99999
+check "an unknown work does not exist" "The page does not exist."
+head -c 3000 /dev/urandom > "$RUN/report.pdf"
+go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/pdf"
+saved=src/Files/Uploads/Users/$user/$job/report.pdf
+if cmp -s "$RUN/report.pdf" "$saved"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: the report is saved"; fi
+go student /Mark
+check "the marks show the work with mark 0" "Работа $job: 0"
+go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/pdf"
+check "a second report is refused" "Ранее вы уже отправили отчет"
+go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=text/plain"
+check "an unsupported type is refused" "Не поддерживаемое расширение файла text/plain"
+go student /Materials
+check "the materials page opens" "<h2>Материалы</h2>"
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

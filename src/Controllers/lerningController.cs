@@ -110,7 +110,7 @@ namespace Praktikum.Controllers
         [HttpPost]
         public ActionResult UploadFile(int jobId, int userId, HttpPostedFileBase file) 
         {
-            var originalDirectory = new DirectoryInfo(string.Format(Server.MapPath(@"\") + "Files\\Uploads"));
+            var originalDirectory = new DirectoryInfo(string.Format(Server.MapPath("~/") + "Files\\Uploads"));
 
             string pathString1 = Path.Combine(originalDirectory.ToString(), "Users");
             string pathString2 = Path.Combine(originalDirectory.ToString(), "Users\\" + userId.ToString());
