@@ -92,5 +92,22 @@ check "an unsupported type is refused" "Не поддерживаемое рас
 go student /Materials
 check "the materials page opens" "<h2>Материалы</h2>"
 
+# Teacher: answers, marks and the report
+go admin /Admin/Marks
+check "the answers show the student and the work" "Иванов Иван Иванович: Basics"
+check "the answers show mark 0" "Оценка: 0"
+go admin /Admin/Marks/MarkEdit -d userId=$user -d jobId=$job -d mark=5
+check "a mark of 5 is set" "Оценка: 5"
+go student /Mark
+check "the student sees the mark" "Работа $job: 5"
+go admin /Admin/Marks/MarkEdit -d userId=$user -d jobId=$job -d mark=1
+check "a mark below 2 is refused" "Превышен диапазон выстовляемой оценки"
+go admin /Admin/Marks/MarkEdit -d userId=$user -d jobId=$job -d mark=6
+check "a mark above 5 is refused" "Превышен диапазон выстовляемой оценки"
+go admin "/Admin/Marks/DownloadFile?userId=$user&jobId=$job"
+link=$(grep -o '/Admin/Marks/Download?[^"]*' <<< "$page")
+curl -s -b "$RUN/admin" -o "$RUN/download" "$site${link//&amp;/&}"
+if cmp -s "$RUN/report.pdf" "$RUN/download"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: the report downloads"; fi
+
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

@@ -107,7 +107,7 @@ namespace Praktikum.Areas.Admin.Controllers
 
                 downloadFileVM.FilePath = string.Format("~/Files/Uploads/Users/{0}/{1}/{2}", userId, jobId, downloadFileVM.FileName);
             }
-            return File(downloadFileVM.FilePath, "application/force-download", downloadFileVM.FileName);
+            return File(Server.MapPath(downloadFileVM.FilePath), "application/force-download", downloadFileVM.FileName);
         }
     }
 }
