@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")"
 RUN=${RUN:-/tmp/praktikum}
 export PATH=/usr/lib/postgresql/15/bin:$PATH
-dotnet build src -nologo -v q -clp:NoSummary
+dotnet build src -nologo -v q
 mkdir -p "$RUN/pg" && chmod 755 "$RUN"
 as=; [ "$(id -u)" = 0 ] && as="runuser -u postgres --" && chown postgres "$RUN" "$RUN/pg"
 [ -f "$RUN/pg/PG_VERSION" ] || $as initdb -A trust -U postgres -D "$RUN/pg" > /dev/null

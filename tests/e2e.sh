@@ -13,14 +13,13 @@ passed=0 failed=0
 go() {
     page=$(curl -s -L -b "$RUN/$1" -c "$RUN/$1" -w '\n%{url_effective}' "${@:3}" "$site$2")
 }
-# check NAME TEXT: the last page holds TEXT
-check() {
-    if [[ $page == *"$2"* ]]; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: $1"; fi
+# tally NAME: counts the outcome of the command before it
+tally() {
+    if [ $? = 0 ]; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: $1"; fi
 }
-# refuse NAME TEXT: the last page lacks TEXT
-refuse() {
-    if [[ $page != *"$2"* ]]; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: $1"; fi
-}
+# check NAME TEXT: the last page holds TEXT; refuse NAME TEXT: it lacks TEXT
+check() { [[ $page == *"$2"* ]]; tally "$1"; }
+refuse() { [[ $page != *"$2"* ]]; tally "$1"; }
 
 for i in $(seq 60); do curl -sf -o /dev/null "$site/Account/Login" && break; sleep 2; done
 
@@ -82,7 +81,7 @@ check "an unknown work does not exist" "The page does not exist."
 head -c 3000 /dev/urandom > "$RUN/report.pdf"
 go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/pdf"
 saved=src/Files/Uploads/Users/$user/$job/report.pdf
-if cmp -s "$RUN/report.pdf" "$saved"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: the report is saved"; fi
+cmp -s "$RUN/report.pdf" "$saved"; tally "the report is saved"
 go student /Mark
 check "the marks show the work with mark 0" "Работа $job: 0"
 go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/pdf"
@@ -107,7 +106,7 @@ check "a mark above 5 is refused" "Превышен диапазон высто�
 go admin "/Admin/Marks/DownloadFile?userId=$user&jobId=$job"
 link=$(grep -o '/Admin/Marks/Download?[^"]*' <<< "$page")
 curl -s -b "$RUN/admin" -o "$RUN/download" "$site${link//&amp;/&}"
-if cmp -s "$RUN/report.pdf" "$RUN/download"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAILED: the report downloads"; fi
+cmp -s "$RUN/report.pdf" "$RUN/download"; tally "the report downloads"
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]
