@@ -86,8 +86,12 @@ go student /Mark
 check "the marks show the work with mark 0" "Работа $job: 0"
 go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/pdf"
 check "a second report is refused" "Ранее вы уже отправили отчет"
+go student /lerning/UploadFile -F jobId=$job -F userId=$((user + 1)) -F "file=@$RUN/report.pdf;type=application/pdf"
+check "a report posted under another user id stays the student's own" "Ранее вы уже отправили отчет"
 go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=text/plain"
 check "an unsupported type is refused" "Не поддерживаемое расширение файла text/plain"
+go student /lerning/UploadFile -F jobId=$job -F userId=$user -F "file=@$RUN/report.pdf;type=application/octet-stream;filename=notes.txt"
+check "an unsupported extension is refused whatever the declared type" "Не поддерживаемое расширение файла"
 go student /Materials
 check "the materials page opens" "<h2>Материалы</h2>"
 

@@ -110,6 +110,13 @@ namespace Praktikum.Controllers
         [HttpPost]
         public ActionResult UploadFile(int jobId, int userId, HttpPostedFileBase file) 
         {
+            string userName = User.Identity.Name;
+
+            using (Db db = new Db())
+            {
+                userId = db.Users.FirstOrDefault(x => x.Username == userName).Id;
+            }
+
             var originalDirectory = new DirectoryInfo(string.Format(Server.MapPath("~/") + "Files\\Uploads"));
 
             string pathString1 = Path.Combine(originalDirectory.ToString(), "Users");
@@ -136,7 +143,8 @@ namespace Praktikum.Controllers
                     content != "application/pdf" &&
                     content != "application/zip" &&
                     content != "application/vnd.openxmlformats-officedocument.wordprocessingml.document" &&
-                    content != "application/octet-stream"
+                    content != "application/octet-stream" ||
+                    !new[] { ".doc", ".docx", ".pdf", ".zip" }.Contains(Path.GetExtension(file.FileName).ToLower())
 
                     )
                 {
@@ -154,6 +162,11 @@ namespace Praktikum.Controllers
                     {
                         return Content("Ранее вы уже отправили отчет");
                     }
+
+                    string path = string.Format(pathString3 + "\\" + fileName);
+
+                    file.SaveAs(path);
+
                     UserAnswerDTO answ = new UserAnswerDTO();
 
                     answ.UserId = userId;
@@ -174,11 +187,6 @@ namespace Praktikum.Controllers
                     db.Marks.Add(marksDTO);
                     db.SaveChanges();
                 }
-
-                string path = string.Format(pathString3 + "\\" + fileName);
-
-                file.SaveAs(path);
-
             }
             return RedirectToAction("Index");
         }

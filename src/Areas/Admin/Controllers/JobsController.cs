@@ -102,6 +102,11 @@ namespace Praktikum.Areas.Admin.Controllers
 
                 JobsDTO dto = db.Jobs.Find(id);
 
+                if (dto == null)
+                {
+                    return Content("Данной работы не существует");
+                }
+
                 if (string.IsNullOrWhiteSpace(model.Title))
                 {
                     ModelState.AddModelError("", "Название пустое");
@@ -134,6 +139,11 @@ namespace Praktikum.Areas.Admin.Controllers
             using (Db db = new Db())
             {
                 JobsDTO dto = db.Jobs.Find(id);
+
+                if (dto == null)
+                {
+                    return Content("Данной работы не существует");
+                }
 
                 db.Jobs.Remove(dto);
 

@@ -114,6 +114,11 @@ namespace Praktikum.Areas.Admin.Controllers
 
                 Models.Data.Task.TaskDTO dto = db.Tasks.Find(id);
 
+                if (dto == null)
+                {
+                    return Content("Данного задания не существует");
+                }
+
                 if (string.IsNullOrWhiteSpace(model.Title))
                 {
                     ModelState.AddModelError("", "Название пустое");
@@ -151,6 +156,11 @@ namespace Praktikum.Areas.Admin.Controllers
             using (Db db = new Db())
             {
                 Models.Data.Task.TaskDTO dto = db.Tasks.Find(id);
+
+                if (dto == null)
+                {
+                    return Content("Данного задания не существует");
+                }
 
                 db.Tasks.Remove(dto);
 
