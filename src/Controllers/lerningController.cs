@@ -90,7 +90,6 @@ namespace Praktikum.Controllers
         public ActionResult UploadFile(int id)
         {
             string userName = User.Identity.Name;
-            int taskId = id;
 
             UploadFileVM model = new UploadFileVM();
 
@@ -98,7 +97,7 @@ namespace Praktikum.Controllers
             {
                 UserDTO dto = db.Users.FirstOrDefault(x => x.Username == userName);
                 model.UserId = dto.Id;
-                model.JobId = taskId;
+                model.JobId = id;
 
                 
             }
