@@ -48,14 +48,11 @@ namespace Praktikum.Areas.Admin.Controllers
                 }
 
                 #region Тут проверка существует ли JobId
-                using (Db db2 = new Db())
+                //если JobId такого не существует, то выводится ошибка
+                if (!db.Jobs.Any(x => x.Id == model.JobId))
                 {
-                    //если JobId такого не существует, то выводится ошибка
-                    if (!db.Jobs.Any(x => x.Id == model.JobId))
-                    {
-                        ModelState.AddModelError("", "Такого JobId не существует");
-                        return View(model);
-                    }
+                    ModelState.AddModelError("", "Такого JobId не существует");
+                    return View(model);
                 }
                 #endregion
 
